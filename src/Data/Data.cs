@@ -100,7 +100,7 @@ namespace Compiler.Data
 				if(val == 0)
 					return;
 
-				beast = new WidCard(WidIDtype.AnimalCard);
+				beast = new WidCard(WidIDtype.召喚獣);
 				beast.Read(r);
 			}
 			else
