@@ -220,7 +220,7 @@ namespace Compiler
 		{
 			string scenaName = Path.GetFileNameWithoutExtension(filename);
 			// 出力パス
-			string scenaFolder = folderPath + "\\" + scenaName;
+			string scenaFolder = Path.Combine(folderPath, scenaName);
 
 			// フォルダがなかったら作る
 			if (!Directory.Exists(scenaFolder))
@@ -231,13 +231,13 @@ namespace Compiler
 			}
 
             // ビットマップのフォルダ
-			string scenaBmpFolder = scenaFolder + "\\bmp";
+			string scenaBmpFolder = Path.Combine(scenaFolder, "bmp");
 			if (!Directory.Exists(scenaBmpFolder))
 			{
 				Directory.CreateDirectory(scenaBmpFolder);
 			}
 			// jptxのフォルダ
-			string scenaJpexFolder = scenaFolder + "\\jptx";
+			string scenaJpexFolder = Path.Combine(scenaFolder, "jptx");
 			if (!Directory.Exists(scenaJpexFolder))
 			{
 				Directory.CreateDirectory(scenaJpexFolder);
@@ -317,29 +317,29 @@ namespace Compiler
                     // null, and Save then throws into the catch.
                     Bitmap bitmap = this.GetFileResourceAsBitmap(String.Concat("_", i));
                     // 書き出す
-                    bitmap.Save(scenaBmpFolder + "\\" + i + ".bmp", ImageFormat.Bmp);
+                    bitmap.Save(Path.Combine(scenaBmpFolder, i + ".bmp"), ImageFormat.Bmp);
                 }
 
                 // 4つの書き出し
                 {
                     Bitmap bitmap = this.GetFileResourceAsBitmap("IMAGE_ACTION6");
                     // 書き出す
-                    bitmap.Save(scenaBmpFolder + "\\IMAGE_ACTION6.bmp", ImageFormat.Bmp);
+                    bitmap.Save(Path.Combine(scenaBmpFolder, "IMAGE_ACTION6.bmp"), ImageFormat.Bmp);
                 }
                 {
                     Bitmap bitmap = this.GetFileResourceAsBitmap("IMAGE_COMMAND1");
                     // 書き出す
-                    bitmap.Save(scenaBmpFolder + "\\IMAGE_COMMAND1.bmp", ImageFormat.Bmp);
+                    bitmap.Save(Path.Combine(scenaBmpFolder, "IMAGE_COMMAND1.bmp"), ImageFormat.Bmp);
                 }
                 {
                     Bitmap bitmap = this.GetFileResourceAsBitmap("IMAGE_COMMAND6");
                     // 書き出す
-                    bitmap.Save(scenaBmpFolder + "\\IMAGE_COMMAND6.bmp", ImageFormat.Bmp);
+                    bitmap.Save(Path.Combine(scenaBmpFolder, "IMAGE_COMMAND6.bmp"), ImageFormat.Bmp);
                 }
                 {
                     Bitmap bitmap = this.GetFileResourceAsBitmap("IMAGE_COMMAND9");
                     // 書き出す
-                    bitmap.Save(scenaBmpFolder + "\\IMAGE_COMMAND9.bmp", ImageFormat.Bmp);
+                    bitmap.Save(Path.Combine(scenaBmpFolder, "IMAGE_COMMAND9.bmp"), ImageFormat.Bmp);
                 }
             }
             catch (Exception ex)
