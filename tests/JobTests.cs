@@ -17,6 +17,7 @@ public class JobTests
         finally
         {
             p.Kill();
+            p.WaitForExit();
         }
     }
 

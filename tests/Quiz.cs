@@ -179,6 +179,7 @@ public static class Quiz
         catch
         {
             p.Kill();
+            p.WaitForExit();
             throw;
         }
         return WaitAndEnd(p, quiz);
