@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
@@ -145,26 +144,28 @@ public class RuleTests
 
         foreach (string name in new[] { "Package1", "Package3", "Package4", "Package5", "Package6" })
         {
+            byte[] bytes = Resource(name);
             var package = new WidPackage();
-            package.Read(Resource(name));
-            Assert.Equal(Resource(name), Bytes(package));
+            package.Read(bytes);
+            Assert.Equal(bytes, Bytes(package));
             Assert.NotEqual("", package.Events[0].Starts[0].Choice);
         }
 
+        byte[] area1 = Resource("Area1");
         var area = new WidArea();
-        area.Read(Resource("Area1"));
-        Assert.Equal(Resource("Area1"), Bytes(area));
+        area.Read(area1);
+        Assert.Equal(area1, Bytes(area));
         Assert.Equal(6, area.Menus.Count);
 
+        byte[] full = Resource("Summary");
         var summary = new SummaryData();
-        summary.Read(Resource("Summary"));
-        Assert.Equal(Resource("Summary"), Bytes(summary));
+        summary.Read(full);
+        Assert.Equal(full, Bytes(summary));
         Assert.Equal(new[] { "100の位", "10の位", "1の位", "選択肢" }, summary.Steps.Select(s => s.StepName));
 
         // Without the difficulty pair the summary still reads, and is written back with it.
-        byte[] old = Resource("Summary").Take(Resource("Summary").Length - 8).ToArray();
         summary = new SummaryData();
-        summary.Read(old);
-        Assert.Equal(Resource("Summary"), Bytes(summary));
+        summary.Read(full.Take(full.Length - 8).ToArray());
+        Assert.Equal(full, Bytes(summary));
     }
 }
