@@ -33,6 +33,7 @@ namespace Compiler
 		private string filename = string.Empty;
 		private string folderPath = string.Empty;
 		private GotakuFile quiz = null;  // クイズファイル
+		private int seed = System.Environment.TickCount;	// シード
 
 		private Assembly curasm = null;	// 自分自身のアセンブリ
 		private ResourceManager rm = null;	// リソースマネージャー
@@ -250,7 +251,10 @@ namespace Compiler
 				case GotakuFile.ReadFileType.GOTAKU_5TX:
 				case GotakuFile.ReadFileType.GOTAKU_QTN:
                     // 問題ファイルを読み込む
-					this.ReadQuiz(filename, type);
+					if (!this.ReadQuiz(filename, type))
+					{
+						return false;
+					}
 					break;
 				default:
                     // それ以外はナシ
@@ -258,8 +262,6 @@ namespace Compiler
 					return false;
 			}
 
-			// quiz is assigned in ReadQuiz. If reading fails, Application.Exit only queues an
-			// exit, and quiz may still be null or left from an earlier file when it is used here.
 			int quizCount = quiz.QuizDatas.Count;
 			if (quizCount == 0)
 			{
@@ -290,7 +292,7 @@ namespace Compiler
 		}
 
 		// クイズファイルの読み込み
-		private void ReadQuiz(string filename, GotakuFile.ReadFileType type)
+		private bool ReadQuiz(string filename, GotakuFile.ReadFileType type)
 		{
 			try
 			{
@@ -302,7 +304,9 @@ namespace Compiler
 				MessageBox.Show("クイズ読み込みに失敗しました。" + ex.Message);
 				// アプをしゅうりょうする
 				Application.Exit();
+				return false;
 			}
+			return true;
 		}
 
 		// ビットマップの書き出し
@@ -951,9 +955,8 @@ namespace Compiler
 		// 乱数でランダムな値を得る
 		private List<int> GetRandomIndexes()
 		{
-			// A single shuffle run seeds from TickCount and reseeds with seed+1 every 100 swaps.
-			// Calls made within the same tick therefore give the same permutation.
-			int seed = System.Environment.TickCount;	// シード
+			// Each shuffle goes on from the seeds that the last one used, reseeding with seed+1
+			// every 100 swaps.
 			Random rd = new Random(seed++);
 
 			List<int> list = new List<int>();

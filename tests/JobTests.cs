@@ -57,5 +57,33 @@ public class JobTests
         var lines = new[] { Quiz.V2, "", "", "多数", "1000" }.Concat(Enumerable.Range(0, 1000).SelectMany(i => new[] { "問" + i, "a", "b", "c", "d", "e" }));
         Assert.Equal(1, Quiz.Drop(Quiz.Write(dir, "many.5tx", lines.ToArray())));
         Assert.False(File.Exists(Path.Combine(dir, "many", "Summary.wsm")));
+
+        // A read fault after two good questions ends the program, so it runs as its own process.
+        var answers = new[] { "a", "b", "c", "d", "e" };
+        var half = new[] { Quiz.V2, "", "", "一般", "3", "問0" }.Concat(answers).Concat(new[] { "問1" }).Concat(answers).Concat(new[] { "@EE解説のない問題" }).Concat(answers);
+        var p = Quiz.Start("\"" + Quiz.Write(dir, "half.5tx", half.ToArray()) + "\"");
+        try
+        {
+            Quiz.Xdotool("search --sync --onlyvisible --name ^OK$ mousemove --window %1 5 5 click 1");
+            p.WaitForExit(10000);
+        }
+        finally
+        {
+            if (!p.HasExited) p.Kill();
+            p.WaitForExit();
+        }
+        Assert.Empty(Directory.GetFiles(Path.Combine(dir, "half"), "*", SearchOption.AllDirectories));
+    }
+
+    [Fact]
+    public void Convert_ShufflesTheChoicesOfEachQuestionOnItsOwn()
+    {
+        var qs = Enumerable.Range(0, 25).Select(i => new Q("一般", "問題" + i)).ToList();
+        string quiz = Quiz.Write5tx(Quiz.NewDir(), qs);
+        Assert.Equal(1, Quiz.Drop(quiz));
+        var positions = qs.Select((q, n) => File.ReadAllText(Path.Combine(Path.GetDirectoryName(quiz), "quiz", "jptx", "sp" + n.ToString("D3") + ".jptx"), Quiz.Sjis))
+            .Select(text => Enumerable.Range(1, 5).Single(k => text.Contains(k + "." + qs[0].Answers[0]))).ToList();
+        for (int n = 0; n + 10 < positions.Count; n++)
+            Assert.True(positions.Skip(n).Take(11).Distinct().Count() > 1, "the correct answer stands at one position for 11 questions from sp" + n.ToString("D3"));
     }
 }
