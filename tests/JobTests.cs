@@ -81,8 +81,12 @@ public class JobTests
         var qs = Enumerable.Range(0, 25).Select(i => new Q("一般", "問題" + i)).ToList();
         string quiz = Quiz.Write5tx(Quiz.NewDir(), qs);
         Assert.Equal(1, Quiz.Drop(quiz));
-        var positions = qs.Select((q, n) => File.ReadAllText(Path.Combine(Path.GetDirectoryName(quiz), "quiz", "jptx", "sp" + n.ToString("D3") + ".jptx"), Quiz.Sjis))
-            .Select(text => Enumerable.Range(1, 5).Single(k => text.Contains(k + "." + qs[0].Answers[0]))).ToList();
+        string folder = Path.Combine(Path.GetDirectoryName(quiz), "quiz");
+        var positions = qs.Select((q, n) =>
+        {
+            string text = Quiz.Jptx(folder, "sp" + n.ToString("D3") + ".jptx");
+            return Enumerable.Range(1, 5).Single(k => text.Contains(k + "." + q.Answers[0]));
+        }).ToList();
         for (int n = 0; n + 10 < positions.Count; n++)
             Assert.True(positions.Skip(n).Take(11).Distinct().Count() > 1, "the correct answer stands at one position for 11 questions from sp" + n.ToString("D3"));
     }

@@ -207,7 +207,7 @@ public static class Quiz
         return boxes;
     }
 
-    static string Jptx(string folder, string file)
+    public static string Jptx(string folder, string file)
     {
         return File.ReadAllText(Path.Combine(folder, "jptx", file), Sjis).Replace("\r\n", "\n");
     }
