@@ -322,6 +322,7 @@ namespace Compiler
                     Bitmap bitmap = this.GetFileResourceAsBitmap(String.Concat("_", i));
                     // 書き出す
                     bitmap.Save(Path.Combine(scenaBmpFolder, i + ".bmp"), ImageFormat.Bmp);
+                    bitmap.Dispose();
                 }
 
                 // 4つの書き出し
@@ -329,27 +330,32 @@ namespace Compiler
                     Bitmap bitmap = this.GetFileResourceAsBitmap("IMAGE_ACTION6");
                     // 書き出す
                     bitmap.Save(Path.Combine(scenaBmpFolder, "IMAGE_ACTION6.bmp"), ImageFormat.Bmp);
+                    bitmap.Dispose();
                 }
                 {
                     Bitmap bitmap = this.GetFileResourceAsBitmap("IMAGE_COMMAND1");
                     // 書き出す
                     bitmap.Save(Path.Combine(scenaBmpFolder, "IMAGE_COMMAND1.bmp"), ImageFormat.Bmp);
+                    bitmap.Dispose();
                 }
                 {
                     Bitmap bitmap = this.GetFileResourceAsBitmap("IMAGE_COMMAND6");
                     // 書き出す
                     bitmap.Save(Path.Combine(scenaBmpFolder, "IMAGE_COMMAND6.bmp"), ImageFormat.Bmp);
+                    bitmap.Dispose();
                 }
                 {
                     Bitmap bitmap = this.GetFileResourceAsBitmap("IMAGE_COMMAND9");
                     // 書き出す
                     bitmap.Save(Path.Combine(scenaBmpFolder, "IMAGE_COMMAND9.bmp"), ImageFormat.Bmp);
+                    bitmap.Dispose();
                 }
             }
             catch (Exception ex)
             {
                 MessageBox.Show("リソースが読み込めません。:" + ex.Message);
                 Application.Exit();
+                throw;
             }
 		}
 
@@ -378,6 +384,7 @@ namespace Compiler
             {
                 MessageBox.Show("リソースが読み込めません。:Package5");
                 Application.Exit();
+                throw;
             }
             // 書き出す
             package.Write(scenaFolder + "\\Package5.wid");
@@ -392,6 +399,7 @@ namespace Compiler
             {
                 MessageBox.Show("リソースが読み込めません。:Package6");
                 Application.Exit();
+                throw;
             }
             // 書き出す
             package.Write(scenaFolder + "\\Package6.wid");
@@ -417,6 +425,7 @@ namespace Compiler
             {
                 MessageBox.Show("リソースが読み込めません。:Package1");
                 Application.Exit();
+                throw;
             }
 
             // ランダム
@@ -570,6 +579,7 @@ namespace Compiler
             {
                 MessageBox.Show("リソースが読み込めません。:Package3");
                 Application.Exit();
+                throw;
             }
             WidPackage packChoice = new WidPackage();
             try
@@ -581,6 +591,7 @@ namespace Compiler
             {
                 MessageBox.Show("リソースが読み込めません。:Package4");
                 Application.Exit();
+                throw;
             }
 
             // 表示パッケージ
@@ -1000,6 +1011,7 @@ namespace Compiler
             {
                 MessageBox.Show("リソースが読み込めません。:Area1");
                 Application.Exit();
+                throw;
             }
             wa.Write(scenaFolder + "\\Area1.wid");
 
@@ -1013,6 +1025,7 @@ namespace Compiler
             {
                 MessageBox.Show("リソースが読み込めません。:Area2");
                 Application.Exit();
+                throw;
             }
             wa.Write(scenaFolder + "\\Area2.wid");
 		}
@@ -1030,6 +1043,7 @@ namespace Compiler
             {
                 MessageBox.Show("リソースが読み込めません。:Summary");
                 Application.Exit();
+                throw;
             }
 
 			summary.ScenarioName = scenaName;	// 作ったシナリオ名
@@ -1080,6 +1094,7 @@ namespace Compiler
 			{
 				MessageBox.Show("jptxファイルの書き出しに失敗。");
 				Application.Exit();
+				throw;
 			}
 		}
 

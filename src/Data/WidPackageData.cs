@@ -299,6 +299,7 @@ namespace Compiler.Data {
             var data = r.ReadBytes(size);
             mstream = new System.IO.MemoryStream(size);
             mstream.Write(data, 0, size);
+            mstream.Position = 0;
             imageNotTransparent = new System.Drawing.Bitmap(mstream);
 
             // The stored bytes may be any format Bitmap can decode. size is reset to the BMP
